@@ -117,6 +117,7 @@ namespace FoX {
         internal static void InstallAssemblyResolver() {
             if (!resolverInstalled) {
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(currentDomain_AssemblyResolve);
+                resolverInstalled = true;
             }
         }
     }
@@ -297,6 +298,9 @@ namespace mFoX {
 
     internal partial class DatabaseTableBase {
         internal virtual void GetColumn(int index, ref string name, ref int type) {
+            DataColumn column = database.ExecuteQuery("SELECT * FROM " + tableName + " WHERE 1 = 0").Columns[index];
+            name = column.ColumnName;
+            type = (int)FieldTypeConverter.GetFieldType(column.DataType.ToString());
         }
 
         internal bool IsConnected() {
