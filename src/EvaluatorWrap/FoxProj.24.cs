@@ -583,6 +583,9 @@ namespace mFoX {
             if (type == FoX.SQLTableField.eSQLFieldType.Int16) {
                 return Convert.ToInt16(value);
             }
+            if (type == FoX.SQLTableField.eSQLFieldType.Int64) {
+                return Convert.ToInt64(value);
+            }
             if (type == FoX.SQLTableField.eSQLFieldType.Single) {
                 return Convert.ToSingle(value);
             }

@@ -90,6 +90,7 @@ namespace EvaluatorWrap.Tests {
             Assert.Equal(false, FieldTypeConverter.ConvertValue("False", SQLTableField.eSQLFieldType.Boolean));
             Assert.Throws<FormatException>(() => FieldTypeConverter.ConvertValue("2", SQLTableField.eSQLFieldType.Boolean));
             Assert.Equal(42, FieldTypeConverter.ConvertValue("42", SQLTableField.eSQLFieldType.Int32));
+            Assert.Equal(5000000000L, FieldTypeConverter.ConvertValue("5000000000", SQLTableField.eSQLFieldType.Int64));
             Assert.Equal(new DateTime(2026, 12, 11), FieldTypeConverter.ConvertValue("2026-12-11", SQLTableField.eSQLFieldType.DateTime));
             Assert.Equal("42", FieldTypeConverter.ConvertValue("42", SQLTableField.eSQLFieldType.Text));
         }
