@@ -238,8 +238,8 @@ namespace mFoX {
             table.Disconnect();
         }
 
-        internal void ExecuteQuery(FoX.SQLQuery pQuery, FoX.SQLRecordSet result) {
-            table.ExecuteQuery(pQuery, result);
+        internal void ExecuteQuery(FoX.SQLQuery query, FoX.SQLRecordSet result) {
+            table.ExecuteQuery(query, result);
         }
 
         internal bool Connect() {
@@ -332,9 +332,9 @@ namespace mFoX {
     }
 
     internal partial class DatabaseODBC : DatabaseBase {
-        internal bool TableExists(string SCHEMA, string tableName) {
+        internal bool TableExists(string schema, string tableName) {
             bool exists = false;
-            using (DataTable schemaTable = connection.GetSchema(SCHEMA)) {
+            using (DataTable schemaTable = connection.GetSchema(schema)) {
                 string filter = "TABLE_NAME = '" + tableName.Replace("'", "''") + "'";
                 DataRow[] rows = schemaTable.Select(filter);
                 if (rows.Length > 1) {
@@ -498,16 +498,16 @@ namespace mFoX {
             return TableExistsInSchema("Synonyms", "SYNONYM_NAME", tableName);
         }
 
-        internal bool TableExistsInSchema(string schema, string filter, string tableName) {
+        internal bool TableExistsInSchema(string schema, string columnName, string tableName) {
             DataTable schemaTable;
             string expression;
             if (!tableName.Contains(".")) {
-                expression = filter + " = '" + tableName.Replace("'", "''") + "' ";
+                expression = columnName + " = '" + tableName.Replace("'", "''") + "' ";
                 schemaTable = connection.GetSchema(schema);
             } else {
                 string owner = tableName.Split('.')[0].Replace("\"", "");
                 string name = tableName.Split('.')[1].Replace("\"", "");
-                expression = filter + " = '" + name.Replace("'", "''") + "' ";
+                expression = columnName + " = '" + name.Replace("'", "''") + "' ";
                 schemaTable = connection.GetSchema(schema, new string[] { owner });
             }
             schemaTable.CaseSensitive = true;
